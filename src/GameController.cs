@@ -1867,6 +1867,8 @@ public class GameController : MonoBehaviour {
 
 	public void SetNotifications()
 	{
+		LocalNotification.CancelNotification(1);
+		LocalNotification.SendNotification(1, GlobalVars.NextDailyBonusTimeStamp, "Daily Bonus", "Your daily bonus of 20,000 is ready to collect!");
 	}
 
 

@@ -286,7 +286,8 @@ public class TitleScreen : MonoBehaviour {
 
     public void SetNotifications()
     {
-        
+        LocalNotification.CancelNotification(1);
+        LocalNotification.SendNotification(1, GlobalVars.NextDailyBonusTimeStamp, "Daily Bonus", "Your daily bonus of 20,000 is ready to collect!");
     }
 
     void OnApplicationPause(bool isPaused)
