@@ -182,6 +182,16 @@ namespace UnityEngine
 			}
 		}
 
+		public int childCount
+		{
+			get { return children.Count; }
+		}
+
+		public Transform GetChild(int index)
+		{
+			return children[index];
+		}
+
 		/// <summary>
 		/// The world position: the local positions added up the parent chain (no rotation or scale).
 		/// </summary>
