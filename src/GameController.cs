@@ -437,7 +437,11 @@ public class GameController : MonoBehaviour {
 			GlobalVars.Tickets = GlobalVars.Bet * 5;
 		}
 		
-		GlobalVars.Tickets -= GlobalVars.Bet * 5;
+		// Spin-until-win spins are free, so only a paid spin is charged.
+		if (!SpinTillWin)
+		{
+			GlobalVars.Tickets -= GlobalVars.Bet * 5;
+		}
 			
 		Button_RaiseBet.interactable = false;
 		Button_LowerBet.interactable = false;
