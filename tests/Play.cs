@@ -47,6 +47,19 @@ static class Play
 		Player.Wait(0.04f);
 	}
 
+	/// <summary>
+	/// Lets game time pass in tenths of a second until the condition holds, at most the seconds
+	/// given.
+	/// </summary>
+	public static void WaitFor(Func<bool> condition, float seconds = 20f)
+	{
+		for (float waited = 0f; waited < seconds && !condition(); waited += 0.1f)
+		{
+			Player.Wait(0.1f);
+		}
+		Xunit.Assert.True(condition());
+	}
+
 	public static T Find<T>(string name)
 	{
 		return PlayerLoop.LiveObjects.Last(o => o.name == name).GetComponent<T>();
