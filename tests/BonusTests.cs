@@ -29,6 +29,21 @@ public class BonusTests
 		Assert.False(Play.Shown("Minigame"));
 	}
 
+	/// <summary>
+	/// A spin once five minutes of play have passed, with a video available, ends in the offer.
+	/// </summary>
+	static void SpinWithTheAdTimerRunOut()
+	{
+		Play.Defaults();
+		Play.Open("Game", 2);
+		Supersonic.Agent.initRewardedVideo("test", "player");
+		GlobalVars.NextAdTimeStamp = DateTime.Now.AddSeconds(-1);
+		Player.Click("ButtonSpin");
+		Play.WaitFor(() => Play.Shown("MessageBox(Clone)"));
+		Assert.Equal("Get a Reward", Play.Find<RSText>("Title").Line1.text);
+		Player.Wait(0.1f);
+	}
+
 	[Fact]
 	public void MiniGameSymbolOpensTheLassoRoundWhichPaysWhatWasCaught()
 	{
@@ -78,15 +93,7 @@ public class BonusTests
 	[Fact]
 	public void AdRewardAfterFiveMinutesPlaysTheVideoThenThePickedBullPays()
 	{
-		Play.Defaults();
-		Play.Open("Game", 2);
-		Supersonic.Agent.initRewardedVideo("test", "player");
-		GlobalVars.NextAdTimeStamp = DateTime.Now.AddSeconds(-1);
-
-		Player.Click("ButtonSpin");
-		Play.WaitFor(() => Play.Shown("MessageBox(Clone)"));
-		Assert.Equal("Get a Reward", Play.Find<RSText>("Title").Line1.text);
-		Player.Wait(0.1f);
+		SpinWithTheAdTimerRunOut();
 		Player.Click("OKButton");
 		string[] prizes = Play.Find<AdBonusGame>("AdBonus").PrizeText.Select(t => t.text).ToArray();
 		Player.Click("Pick" + (Array.IndexOf(prizes, "25,000") + 1));
@@ -102,14 +109,7 @@ public class BonusTests
 	[Fact]
 	public void SkippingTheAdRewardWaitsAnotherFiveMinutes()
 	{
-		Play.Defaults();
-		Play.Open("Game", 2);
-		Supersonic.Agent.initRewardedVideo("test", "player");
-		GlobalVars.NextAdTimeStamp = DateTime.Now.AddSeconds(-1);
-
-		Player.Click("ButtonSpin");
-		Play.WaitFor(() => Play.Shown("MessageBox(Clone)"));
-		Player.Wait(0.1f);
+		SpinWithTheAdTimerRunOut();
 		Player.Click("CancelButton");
 
 		Assert.True(GlobalVars.NextAdTimeStamp > DateTime.Now.AddMinutes(4.9));

@@ -24,22 +24,16 @@ public class GlobalVarsTests
 		GlobalVars.Tickets = 12345;
 		GlobalVars.Music = 0;
 		GlobalVars.Sound = 0;
-		GlobalVars.FirstTime = 0;
+		GlobalVars.FirstTime = 1;
 		GlobalVars.NextDailyBonusTimeStamp = next;
 		GlobalVars.Save();
-		GlobalVars.People = 3;
+		Play.Defaults();
 		GlobalVars.Purchased = 0;
-		GlobalVars.Bet = 1;
-		GlobalVars.Tickets = 1;
-		GlobalVars.Music = 1;
-		GlobalVars.Sound = 1;
-		GlobalVars.FirstTime = 1;
-		GlobalVars.NextDailyBonusTimeStamp = DateTime.Now;
 		ReadPrefsAgain();
 
 		GlobalVars.Load();
 
-		Assert.Equal(new object[] { 2, 1, 25, 12345, 0, 0, 0, next, 0f, 0f },
+		Assert.Equal(new object[] { 2, 1, 25, 12345, 0, 0, 1, next, 0f, 0f },
 			new object[] { GlobalVars.People, GlobalVars.Purchased, GlobalVars.Bet, GlobalVars.Tickets, GlobalVars.Music,
 				GlobalVars.Sound, GlobalVars.FirstTime, GlobalVars.NextDailyBonusTimeStamp, GlobalVars.MusicVolume, GlobalVars.SoundVolume });
 	}
