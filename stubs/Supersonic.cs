@@ -81,11 +81,6 @@ public class SupersonicPlacement
 	{
 		this.placementName = placementName;
 	}
-
-	public override string ToString()
-	{
-		return placementName;
-	}
 }
 
 public class SupersonicError

@@ -76,6 +76,7 @@ public class ScreenTests
 		Assert.Equal(70000, GlobalVars.Tickets);
 		Assert.Equal(70000, PlayerPrefs.GetInt("Tickets"));
 		Assert.StartsWith("Next Bonus In: 19:59:", Play.Find<Text>("NextBonusText").text);
+		Assert.EndsWith("cancelled: #1\nscheduled: #1 at " + GlobalVars.NextDailyBonusTimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + " \"Daily Bonus\": Your daily bonus of 20,000 is ready to collect!\n", Play.Output.ToString());
 	}
 
 	[Fact]
