@@ -38,6 +38,7 @@ public static class Scenes
 		TitleScreen title = Add<TitleScreen>("Title Screen", null);
 		Loop(title.gameObject.AddComponent<AudioSource>(), "TitleMusic");
 		title.Screen = Add<CanvasGroup>("Screen", title.gameObject);
+		title.Screen.alpha = 0f;
 		GameObject screen = title.Screen.gameObject;
 		title.Title = Picture("Title", screen, 0f, 300f).gameObject;
 		title.PersonAImage = Picture("PersonAImage", screen, -650f, 0f);
