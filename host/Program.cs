@@ -10,7 +10,6 @@ public static class Program
 {
 	public static void Main()
 	{
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Player.Start();
 		string line;

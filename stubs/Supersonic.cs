@@ -47,7 +47,7 @@ public class Supersonic
 	public SupersonicPlacement getPlacementInfo(string placementName)
 	{
 		Console.WriteLine("ad agent: getPlacementInfo " + placementName);
-		return new SupersonicPlacement(placementName);
+		return new SupersonicPlacement();
 	}
 
 	public void showRewardedVideo(string placementName)
@@ -56,7 +56,7 @@ public class Supersonic
 		SupersonicEvents.onRewardedVideoAdOpenedEvent?.Invoke();
 		SupersonicEvents.onVideoStartEvent?.Invoke();
 		SupersonicEvents.onVideoEndEvent?.Invoke();
-		SupersonicEvents.onRewardedVideoAdRewardedEvent?.Invoke(new SupersonicPlacement(placementName));
+		SupersonicEvents.onRewardedVideoAdRewardedEvent?.Invoke(new SupersonicPlacement());
 		SupersonicEvents.onRewardedVideoAdClosedEvent?.Invoke();
 	}
 }
@@ -75,12 +75,6 @@ public static class SupersonicEvents
 
 public class SupersonicPlacement
 {
-	readonly string placementName;
-
-	public SupersonicPlacement(string placementName)
-	{
-		this.placementName = placementName;
-	}
 }
 
 public class SupersonicError
