@@ -462,6 +462,7 @@ public class MiniGame : MonoBehaviour
 			PlayMoo();
 			Steers[CurrentSteer].GetComponent<SpriteRenderer>().sprite = BullHead;
 			SteersAmounts[CurrentSteer].gameObject.SetActive(true);
+			int Caught = CurrentSteer;
 			Tween.TweenFactory.Tween("IncSteerAmount",
 			                         0f,
 			                         SteerAmount[CurrentSteer],
@@ -469,7 +470,7 @@ public class MiniGame : MonoBehaviour
 			                         DigitalRuby.Tween.TweenScaleFunctions.Linear,
 			                         delegate(DigitalRuby.Tween.ITween<float> t2)
 			                         {
-										SteersAmounts[CurrentSteer].text = string.Format(DisplaySteerAmountText, t2.CurrentValue);
+										SteersAmounts[Caught].text = string.Format(DisplaySteerAmountText, t2.CurrentValue);
 			                         },
 			                         delegate(DigitalRuby.Tween.ITween<float> t2)
 			                         {

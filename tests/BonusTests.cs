@@ -76,6 +76,29 @@ public class BonusTests
 	}
 
 	[Fact]
+	public void PressingLassoAtOnceLeavesEachCaughtSteerShowingItsFullPrize()
+	{
+		Play.Defaults();
+		GlobalVars.Bet = 1;
+		Play.Open("Game", 103);
+		Player.Click("ButtonSpin");
+		Play.WaitFor(() => Play.Shown("ButtonLasso"));
+		int[] prizes = Play.Get<int[]>(Mini, "SteerAmount");
+
+		LassoUntilTheRoundEnds();
+
+		bool[] caught = Play.Get<bool[]>(Mini, "SteerCaught");
+		Assert.Contains(true, caught);
+		for (int i = 0; i < 12; i++)
+		{
+			if (caught[i])
+			{
+				Assert.Equal(prizes[i].ToString("N0"), Mini.SteersAmounts[i].text);
+			}
+		}
+	}
+
+	[Fact]
 	public void MiniGamePrizesAreSixLowThreeUpperThreeGrandTimesTheBet()
 	{
 		Play.Defaults();
