@@ -30,6 +30,19 @@ public class BonusTests
 	}
 
 	/// <summary>
+	/// Seed 103 lands the mini-game symbol at bet 1; gives the steers' prizes.
+	/// </summary>
+	static int[] SpinIntoTheLassoRound()
+	{
+		Play.Defaults();
+		GlobalVars.Bet = 1;
+		Play.Open("Game", 103);
+		Player.Click("ButtonSpin");
+		Play.WaitFor(() => Play.Shown("ButtonLasso"));
+		return Play.Get<int[]>(Mini, "SteerAmount");
+	}
+
+	/// <summary>
 	/// A spin once five minutes of play have passed, with a video available, ends in the offer.
 	/// </summary>
 	static void SpinWithTheAdTimerRunOut()
@@ -47,14 +60,9 @@ public class BonusTests
 	[Fact]
 	public void MiniGameSymbolOpensTheLassoRoundWhichPaysWhatWasCaught()
 	{
-		Play.Defaults();
-		GlobalVars.Bet = 1;
-		Play.Open("Game", 103);
-		Player.Click("ButtonSpin");
-		Play.WaitFor(() => Play.Shown("ButtonLasso"));
+		int[] prizes = SpinIntoTheLassoRound();
 		Assert.Equal("Press Lasso", Mini.Line1.Line1.text);
 		Assert.False(Play.Shown("ButtonSpin"));
-		int[] prizes = Play.Get<int[]>(Mini, "SteerAmount");
 
 		Player.Click("ButtonLasso");
 		Assert.Contains("heard: Whip", Play.Output.ToString());
@@ -78,12 +86,7 @@ public class BonusTests
 	[Fact]
 	public void PressingLassoAtOnceLeavesEachCaughtSteerShowingItsFullPrize()
 	{
-		Play.Defaults();
-		GlobalVars.Bet = 1;
-		Play.Open("Game", 103);
-		Player.Click("ButtonSpin");
-		Play.WaitFor(() => Play.Shown("ButtonLasso"));
-		int[] prizes = Play.Get<int[]>(Mini, "SteerAmount");
+		int[] prizes = SpinIntoTheLassoRound();
 
 		LassoUntilTheRoundEnds();
 
