@@ -369,11 +369,11 @@ public class TitleScreen : MonoBehaviour {
     {
     }
 
-    //Invoked when SDK initilization fails.
+    //Invoked when SDK initilization fails. The screen goes on to the game only once Play was pressed.
     void RewardedVideoInitFailEvent(SupersonicError error)
     {
         Debug.Log("Init rewarded video error ");
-        FadeScreenOut();
+        if (!CanClick) { FadeScreenOut(); }
         
     }
 
@@ -382,10 +382,10 @@ public class TitleScreen : MonoBehaviour {
     {
     }
 
-    //Invoked when the video ad is closed.
+    //Invoked when the video ad is closed. Closed before the reward, the first play goes on as Skip does.
     void RewardedVideoAdClosedEvent()
     {
-        
+        if (GlobalVars.FirstTime == 1) { FadeScreenOut(); }
     }
 
     //Invoked when the availability of video ads changes.

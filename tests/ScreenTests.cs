@@ -135,6 +135,42 @@ public class ScreenTests
 	}
 
 	[Fact]
+	public void FirstPlayAdClosedBeforeItsRewardGoesOnWithoutTheBonus()
+	{
+		Play.Defaults();
+		GlobalVars.FirstTime = 1;
+		Play.Open("Title Screen");
+		Player.Wait(1.1f);
+		Player.Click("Play");
+
+		Action<SupersonicPlacement> rewarded = SupersonicEvents.onRewardedVideoAdRewardedEvent;
+		SupersonicEvents.onRewardedVideoAdRewardedEvent = null;
+		Player.Click("OKButton");
+		SupersonicEvents.onRewardedVideoAdRewardedEvent = rewarded;
+		Player.Wait(1.1f);
+
+		Assert.Equal(50000, GlobalVars.Tickets);
+		Assert.Equal(1, GlobalVars.FirstTime);
+		Assert.True(Play.Shown("Game"));
+	}
+
+	[Fact]
+	public void TitleWaitsForPlayWhenTheVideoFailsToStart()
+	{
+		Play.Defaults();
+		Play.Open("Title Screen");
+
+		SupersonicEvents.onRewardedVideoInitFailEvent(new SupersonicError());
+		Player.Wait(2.1f);
+
+		Assert.True(Play.Shown("Title Screen"));
+		Assert.Equal(1f, Play.Find<CanvasGroup>("Screen").alpha);
+		Assert.True(Player.Click("Play"));
+		Player.Wait(1.1f);
+		Assert.True(Play.Shown("Game"));
+	}
+
+	[Fact]
 	public void MoreGamesOpensTheStoreFromTitleAndOptions()
 	{
 		Play.Defaults();
