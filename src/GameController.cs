@@ -280,7 +280,7 @@ public class GameController : MonoBehaviour {
 			}
 			else
 			{
-				GlobalVars.NextAdTimeStamp = System.DateTime.Now + new System.TimeSpan(0, NextAdTime, 0);
+				GlobalVars.NextAdTimeStamp = System.DateTime.Now + new System.TimeSpan(0, 1, 0);
 			}
 		}
 	}
@@ -1748,7 +1748,9 @@ public class GameController : MonoBehaviour {
 				Paylines[Line-1].GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, t3.CurrentValue);
 			}, delegate(ITween<float> t3) {
 				TweenFactory.Tween("FadeInPayLineWait" + Line, 0, 1.0f, 0.5f, TweenScaleFunctions.Linear, delegate(ITween<float> t4) {}, delegate(ITween<float> t4) {
-					TweenFactory.Tween("FadeOutPayLine" + Line, 1.0f, 0.0f, 0.5f, TweenScaleFunctions.Linear, delegate(ITween<float> t5) {}, delegate(ITween<float> t5) {
+					TweenFactory.Tween("FadeOutPayLine" + Line, 1.0f, 0.0f, 0.5f, TweenScaleFunctions.Linear, delegate(ITween<float> t5) {
+						Paylines[Line-1].GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, t5.CurrentValue);
+					}, delegate(ITween<float> t5) {
 						Paylines[Line-1].GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, t5.CurrentValue);
 					});
 
@@ -1925,7 +1927,11 @@ public class GameController : MonoBehaviour {
 	
 	void RewardedVideoAdClosedEvent()
 	{
-	
+		// Closed before the reward, the game goes on as Skip does.
+		if (!AdBonus.BonusUI.activeSelf)
+		{
+			DONE_MessageBox_Bonus(0);
+		}
 	}
 	
 	void VideoAvailabilityChangedEvent(bool available)

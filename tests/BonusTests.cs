@@ -144,6 +144,19 @@ public class BonusTests
 	}
 
 	[Fact]
+	public void AdRewardVideoClosedBeforeItsRewardGoesOnAsSkipDoes()
+	{
+		SpinWithTheAdTimerRunOut();
+		Action<SupersonicPlacement> rewarded = SupersonicEvents.onRewardedVideoAdRewardedEvent;
+		SupersonicEvents.onRewardedVideoAdRewardedEvent = null;
+		Player.Click("OKButton");
+		SupersonicEvents.onRewardedVideoAdRewardedEvent = rewarded;
+
+		Assert.True(GlobalVars.NextAdTimeStamp > DateTime.Now.AddMinutes(4.9));
+		Assert.True(Play.Find<Button>("ButtonSpin").interactable);
+	}
+
+	[Fact]
 	public void MiniGamePrizePlaysAtBetTwentyFiveThenTheBetComesBack()
 	{
 		Play.Defaults();
