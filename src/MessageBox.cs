@@ -90,11 +90,12 @@ public class MessageBox : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The callback fires right away, before the half-second fade ends and before the object is
+	/// The callback fires once, right away, before the half-second fade ends and before the object is
 	/// destroyed.
 	/// </summary>
 	public void End(int RetVal)
 	{
+		if (Finished == null) { return; }
 		Vector3 Scale = new Vector3();
 
 		// Fade out box
@@ -117,5 +118,6 @@ public class MessageBox : MonoBehaviour
 		                             Destroy(this.gameObject);
 		                         });
 		Finished(RetVal);
+		Finished = null;
 	}
 }
