@@ -147,10 +147,7 @@ public class BonusTests
 	public void AdRewardVideoClosedBeforeItsRewardGoesOnAsSkipDoes()
 	{
 		SpinWithTheAdTimerRunOut();
-		Action<SupersonicPlacement> rewarded = SupersonicEvents.onRewardedVideoAdRewardedEvent;
-		SupersonicEvents.onRewardedVideoAdRewardedEvent = null;
-		Player.Click("OKButton");
-		SupersonicEvents.onRewardedVideoAdRewardedEvent = rewarded;
+		Play.CollectAndCloseTheAdEarly();
 
 		Assert.True(GlobalVars.NextAdTimeStamp > DateTime.Now.AddMinutes(4.9));
 		Assert.True(Play.Find<Button>("ButtonSpin").interactable);

@@ -60,6 +60,18 @@ static class Play
 		Xunit.Assert.True(condition());
 	}
 
+	/// <summary>
+	/// Clicks Collect on the box while the ad network sends no reward, as when the player closes the
+	/// ad before it ends.
+	/// </summary>
+	public static void CollectAndCloseTheAdEarly()
+	{
+		Action<SupersonicPlacement> rewarded = SupersonicEvents.onRewardedVideoAdRewardedEvent;
+		SupersonicEvents.onRewardedVideoAdRewardedEvent = null;
+		Player.Click("OKButton");
+		SupersonicEvents.onRewardedVideoAdRewardedEvent = rewarded;
+	}
+
 	public static T Find<T>(string name)
 	{
 		return PlayerLoop.LiveObjects.Last(o => o.name == name).GetComponent<T>();

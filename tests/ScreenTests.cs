@@ -10,6 +10,15 @@ using Xunit;
 /// </summary>
 public class ScreenTests
 {
+	static void PressPlayOnTheFirstPlay()
+	{
+		Play.Defaults();
+		GlobalVars.FirstTime = 1;
+		Play.Open("Title Screen");
+		Player.Wait(1.1f);
+		Assert.True(Player.Click("Play"));
+	}
+
 	[Fact]
 	public void SplashFadesInHoldsFadesOutThenLoadsTheTitle()
 	{
@@ -101,12 +110,7 @@ public class ScreenTests
 	[Fact]
 	public void FirstPlayCollectPaysTheVideoBonusThenLoadsTheGame()
 	{
-		Play.Defaults();
-		GlobalVars.FirstTime = 1;
-		Play.Open("Title Screen");
-		Player.Wait(1.1f);
-
-		Assert.True(Player.Click("Play"));
+		PressPlayOnTheFirstPlay();
 		Assert.Contains("stopped: TitleMusic", Play.Output.ToString());
 		Assert.Equal("First Play", Play.Find<RSText>("Title").Line1.text);
 		Assert.True(Player.Click("OKButton"));
@@ -120,12 +124,7 @@ public class ScreenTests
 	[Fact]
 	public void FirstPlaySkipGoesStraightOnWithoutTheBonus()
 	{
-		Play.Defaults();
-		GlobalVars.FirstTime = 1;
-		Play.Open("Title Screen");
-		Player.Wait(1.1f);
-
-		Player.Click("Play");
+		PressPlayOnTheFirstPlay();
 		Assert.True(Player.Click("CancelButton"));
 		Player.Wait(1.1f);
 
@@ -137,16 +136,8 @@ public class ScreenTests
 	[Fact]
 	public void FirstPlayAdClosedBeforeItsRewardGoesOnWithoutTheBonus()
 	{
-		Play.Defaults();
-		GlobalVars.FirstTime = 1;
-		Play.Open("Title Screen");
-		Player.Wait(1.1f);
-		Player.Click("Play");
-
-		Action<SupersonicPlacement> rewarded = SupersonicEvents.onRewardedVideoAdRewardedEvent;
-		SupersonicEvents.onRewardedVideoAdRewardedEvent = null;
-		Player.Click("OKButton");
-		SupersonicEvents.onRewardedVideoAdRewardedEvent = rewarded;
+		PressPlayOnTheFirstPlay();
+		Play.CollectAndCloseTheAdEarly();
 		Player.Wait(1.1f);
 
 		Assert.Equal(50000, GlobalVars.Tickets);
