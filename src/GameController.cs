@@ -583,25 +583,25 @@ public class GameController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Redraws the three visible symbols of one reel. Bob is the first of that reel's three
+	/// Redraws the three visible symbols of one reel. Spot is the first of that reel's three
 	/// ReelSpots slots (1, 4 or 7), and Reel is the strip position. For example, Reel 5 shows the
 	/// centre symbol at index 2 with indices 1 and 3 beside it, shifted 45 units because position 5
 	/// is a gap.
 	/// </summary>
-	void UpdateReel(int Bob, int Reel)
+	void UpdateReel(int Spot, int Reel)
 	{
-		int Reel1 = Reel/2;
-		int Reel2 = Reel1 - 1;
+		int Centre = Reel/2;
+		int Before = Centre - 1;
 		// Neighbour indices wrap around the 13-entry strip, so index 0 sits next to index 12.
-		if (Reel2 < 0)
+		if (Before < 0)
 		{
-			Reel2 = 12;
+			Before = 12;
 		}
 		
-		int Reel3 = Reel1 + 1;
-		if (Reel3 > 12)
+		int After = Centre + 1;
+		if (After > 12)
 		{
-			Reel3 = 0;
+			After = 0;
 		}
 		
 		int TopAdd = 0;
@@ -610,119 +610,119 @@ public class GameController : MonoBehaviour {
 			TopAdd += 45;
 		}
 		
-		int Reel1type = 0;
+		int ReelIndex = 0;
 		int X = 60;
 		
 		
-		if (ReelSpinning1 && Bob == 1)
+		if (ReelSpinning1 && Spot == 1)
 		{
 			TopAdd += SmoothSpin;
 		}
 
-		if (ReelSpinning2 && Bob == 4)
+		if (ReelSpinning2 && Spot == 4)
 		{
 			TopAdd += SmoothSpin;
 		}
 
-		if (ReelSpinning3 && Bob == 7)
+		if (ReelSpinning3 && Spot == 7)
 		{
 			TopAdd += SmoothSpin;
 		}
 		
-		if (Bob == 4)
+		if (Spot == 4)
 		{
 			// The first slot number selects both the strip row in Order and the fixed x position
 			// of the reel column.
-			Reel1type = 1;
+			ReelIndex = 1;
 			X = 169;
 		}
 		
-		if (Bob == 7)
+		if (Spot == 7)
 		{
-			Reel1type = 2;
+			ReelIndex = 2;
 			X = 277;
 		}
 		
-		Reel2 = Order[Reel1type][Reel2];
-		Reel1 = Order[Reel1type][Reel1];
-		Reel3 = Order[Reel1type][Reel3];
+		Before = Order[ReelIndex][Before];
+		Centre = Order[ReelIndex][Centre];
+		After = Order[ReelIndex][After];
 		
 		int YPos = TopAdd + 325 + 45 - 90;
 		int Increase = 90;
 		
 		// Every symbol is destroyed and re-instantiated on each redraw, so the tween code must
 		// read ReelSpots fresh each time it runs and must not hold on to an older object.
-		if (ReelSpots[Bob]!= null)
+		if (ReelSpots[Spot]!= null)
 		{
-			Destroy(ReelSpots[Bob]);
+			Destroy(ReelSpots[Spot]);
 		}
 		
 		// The symbol id doubles as an index into ReelSymbols, so that array needs at least 22
 		// entries to cover REEL_BONUSFrame (21).
-		ReelSpots[Bob] = (GameObject) Instantiate(ReelSymbols[Reel2]);
+		ReelSpots[Spot] = (GameObject) Instantiate(ReelSymbols[Before]);
 
 		// The wild sprite is swapped per spin according to WildPerson: 1 gives the male sprite,
 		// and any other value gives the female one.
-		if (Reel2 == REEL_WILD)
+		if (Before == REEL_WILD)
 		{
 			if (WildPerson == 1)
 			{
-				ReelSpots[Bob].GetComponent<SpriteRenderer>().sprite = WildMale;
+				ReelSpots[Spot].GetComponent<SpriteRenderer>().sprite = WildMale;
 			}else{
-				ReelSpots[Bob].GetComponent<SpriteRenderer>().sprite = WildFemale;
+				ReelSpots[Spot].GetComponent<SpriteRenderer>().sprite = WildFemale;
 			}
 		}
 
 
 		Vector3 Pos = new Vector3(X, YPos - Increase);
 
-		ReelSpots[Bob].transform.parent = ReelsHolder.transform;
-		ReelSpots[Bob].transform.localPosition = Pos - ReelsHolder.transform.position;
-		ReelSpots[Bob].transform.localScale = Vector3.one;
+		ReelSpots[Spot].transform.parent = ReelsHolder.transform;
+		ReelSpots[Spot].transform.localPosition = Pos - ReelsHolder.transform.position;
+		ReelSpots[Spot].transform.localScale = Vector3.one;
 		
-		Bob++;
-		if (ReelSpots[Bob]!= null)
+		Spot++;
+		if (ReelSpots[Spot]!= null)
 		{
-			Destroy(ReelSpots[Bob]);
+			Destroy(ReelSpots[Spot]);
 		}
 		
-		ReelSpots[Bob] = (GameObject) Instantiate(ReelSymbols[Reel1]);
-		if (Reel1 == REEL_WILD)
+		ReelSpots[Spot] = (GameObject) Instantiate(ReelSymbols[Centre]);
+		if (Centre == REEL_WILD)
 		{
 			if (WildPerson == 1)
 			{
-				ReelSpots[Bob].GetComponent<SpriteRenderer>().sprite = WildMale;
+				ReelSpots[Spot].GetComponent<SpriteRenderer>().sprite = WildMale;
 			}else{
-				ReelSpots[Bob].GetComponent<SpriteRenderer>().sprite = WildFemale;
+				ReelSpots[Spot].GetComponent<SpriteRenderer>().sprite = WildFemale;
 			}
 		}
 		
 		Pos = new Vector3(X, YPos);
-		ReelSpots[Bob].transform.parent = ReelsHolder.transform;
-		ReelSpots[Bob].transform.localPosition = Pos - ReelsHolder.transform.position;
-		ReelSpots[Bob].transform.localScale = Vector3.one;
+		ReelSpots[Spot].transform.parent = ReelsHolder.transform;
+		ReelSpots[Spot].transform.localPosition = Pos - ReelsHolder.transform.position;
+		ReelSpots[Spot].transform.localScale = Vector3.one;
 		
-		Bob++;
-		if (ReelSpots[Bob]!= null)
+		Spot++;
+		if (ReelSpots[Spot]!= null)
 		{
-			Destroy(ReelSpots[Bob]);
+			Destroy(ReelSpots[Spot]);
 		}
 		
-		ReelSpots[Bob] = (GameObject) Instantiate(ReelSymbols[Reel3]);
-		if (Reel3 == REEL_WILD)
+		ReelSpots[Spot] = (GameObject) Instantiate(ReelSymbols[After]);
+		if (After == REEL_WILD)
 		{
 			if (WildPerson == 1)
 			{
-				ReelSpots[Bob].GetComponent<SpriteRenderer>().sprite = WildMale;
+				ReelSpots[Spot].GetComponent<SpriteRenderer>().sprite = WildMale;
 			}else{
-				ReelSpots[Bob].GetComponent<SpriteRenderer>().sprite = WildFemale;
+				ReelSpots[Spot].GetComponent<SpriteRenderer>().sprite = WildFemale;
 			}
 		}
 		
 		Pos = new Vector3(X, YPos + Increase);
-		ReelSpots[Bob].transform.parent = ReelsHolder.transform;
-		ReelSpots[Bob].transform.localPosition = Pos - ReelsHolder.transform.position;
-		ReelSpots[Bob].transform.localScale = Vector3.one;
+		ReelSpots[Spot].transform.parent = ReelsHolder.transform;
+		ReelSpots[Spot].transform.localPosition = Pos - ReelsHolder.transform.position;
+		ReelSpots[Spot].transform.localScale = Vector3.one;
 	}
 	
 	void ProcessSpin()
