@@ -794,40 +794,40 @@ public class GameController : MonoBehaviour {
 			// Bounce effect: each visible symbol drops 25 units and returns over two 0.125 s
 			// tweens.
 			TweenFactory.Tween("MoveReel1Down", ReelSpots[1].transform.localPosition.y, ReelSpots[1].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t1) {
-					Vector3 Scale = ReelSpots[1].transform.localPosition;
-					Scale.y = t1.CurrentValue;
-					ReelSpots[1].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[1].transform.localPosition;
+					Position.y = t1.CurrentValue;
+					ReelSpots[1].transform.localPosition = Position;
 				}, delegate(ITween<float> t1) {
 					TweenFactory.Tween("MoveReel1Down", ReelSpots[1].transform.localPosition.y, ReelSpots[1].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t2) {
-						Vector3 Scale = ReelSpots[1].transform.localPosition;
-						Scale.y = t2.CurrentValue;
-						ReelSpots[1].transform.localPosition = Scale;
+						Vector3 Position = ReelSpots[1].transform.localPosition;
+						Position.y = t2.CurrentValue;
+						ReelSpots[1].transform.localPosition = Position;
 					}, delegate(ITween<float> t2) { } );
 				}
 			);
 
 			TweenFactory.Tween("MoveReel2Down", ReelSpots[2].transform.localPosition.y, ReelSpots[2].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t3) {
-					Vector3 Scale = ReelSpots[2].transform.localPosition;
-					Scale.y = t3.CurrentValue;
-					ReelSpots[2].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[2].transform.localPosition;
+					Position.y = t3.CurrentValue;
+					ReelSpots[2].transform.localPosition = Position;
 				}, delegate(ITween<float> t3) {
 					TweenFactory.Tween("MoveReel2Down", ReelSpots[2].transform.localPosition.y, ReelSpots[2].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t4) {
-						Vector3 Scale = ReelSpots[2].transform.localPosition;
-						Scale.y = t4.CurrentValue;
-						ReelSpots[2].transform.localPosition = Scale;
+						Vector3 Position = ReelSpots[2].transform.localPosition;
+						Position.y = t4.CurrentValue;
+						ReelSpots[2].transform.localPosition = Position;
 					}, delegate(ITween<float> t4) { } );
 				}
 			);
 			
 			TweenFactory.Tween("MoveReel3Down", ReelSpots[3].transform.localPosition.y, ReelSpots[3].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t5) {
-					Vector3 Scale = ReelSpots[3].transform.localPosition;
-					Scale.y = t5.CurrentValue;
-					ReelSpots[3].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[3].transform.localPosition;
+					Position.y = t5.CurrentValue;
+					ReelSpots[3].transform.localPosition = Position;
 				}, delegate(ITween<float> t5) {
 					TweenFactory.Tween("MoveReel3Down", ReelSpots[3].transform.localPosition.y, ReelSpots[3].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t6) {
-						Vector3 Scale = ReelSpots[3].transform.localPosition;
-						Scale.y = t6.CurrentValue;
-						ReelSpots[3].transform.localPosition = Scale;
+						Vector3 Position = ReelSpots[3].transform.localPosition;
+						Position.y = t6.CurrentValue;
+						ReelSpots[3].transform.localPosition = Position;
 					}, delegate(ITween<float> t6) { } );
 				}
 			);
@@ -842,38 +842,38 @@ public class GameController : MonoBehaviour {
 			UpdateReel(4, Reel2);
 			
 			TweenFactory.Tween("MoveReel4Down", ReelSpots[4].transform.localPosition.y, ReelSpots[4].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t7) {
-				Vector3 Scale = ReelSpots[4].transform.localPosition;
-				Scale.y = t7.CurrentValue;
-				ReelSpots[4].transform.localPosition = Scale;
+				Vector3 Position = ReelSpots[4].transform.localPosition;
+				Position.y = t7.CurrentValue;
+				ReelSpots[4].transform.localPosition = Position;
 			}, delegate(ITween<float> t7) {
 				TweenFactory.Tween("MoveReel4Down", ReelSpots[4].transform.localPosition.y, ReelSpots[4].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t8) {
-					Vector3 Scale = ReelSpots[4].transform.localPosition;
-					Scale.y = t8.CurrentValue;
-					ReelSpots[4].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[4].transform.localPosition;
+					Position.y = t8.CurrentValue;
+					ReelSpots[4].transform.localPosition = Position;
 				}, delegate(ITween<float> t8) { } );
 			} );
 
 			TweenFactory.Tween("MoveReel5Down", ReelSpots[5].transform.localPosition.y, ReelSpots[5].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t9) {
-				Vector3 Scale = ReelSpots[5].transform.localPosition;
-				Scale.y = t9.CurrentValue;
-				ReelSpots[5].transform.localPosition = Scale;
+				Vector3 Position = ReelSpots[5].transform.localPosition;
+				Position.y = t9.CurrentValue;
+				ReelSpots[5].transform.localPosition = Position;
 			}, delegate(ITween<float> t9) {
 				TweenFactory.Tween("MoveReel5Down", ReelSpots[5].transform.localPosition.y, ReelSpots[5].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t10) {
-					Vector3 Scale = ReelSpots[5].transform.localPosition;
-					Scale.y = t10.CurrentValue;
-					ReelSpots[5].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[5].transform.localPosition;
+					Position.y = t10.CurrentValue;
+					ReelSpots[5].transform.localPosition = Position;
 				}, delegate(ITween<float> t10) { } );
 			} );
 
 			TweenFactory.Tween("MoveReel6Down", ReelSpots[6].transform.localPosition.y, ReelSpots[6].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t11) {
-				Vector3 Scale = ReelSpots[6].transform.localPosition;
-				Scale.y = t11.CurrentValue;
-				ReelSpots[6].transform.localPosition = Scale;
+				Vector3 Position = ReelSpots[6].transform.localPosition;
+				Position.y = t11.CurrentValue;
+				ReelSpots[6].transform.localPosition = Position;
 			}, delegate(ITween<float> t11) {
 				TweenFactory.Tween("MoveReel6Down", ReelSpots[6].transform.localPosition.y, ReelSpots[6].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t12) {
-					Vector3 Scale = ReelSpots[6].transform.localPosition;
-					Scale.y = t12.CurrentValue;
-					ReelSpots[6].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[6].transform.localPosition;
+					Position.y = t12.CurrentValue;
+					ReelSpots[6].transform.localPosition = Position;
 				}, delegate(ITween<float> t12) { } );
 			} );
 			
@@ -897,38 +897,38 @@ public class GameController : MonoBehaviour {
 			ReelSpinning3 = false;
 			UpdateReel(7, Reel3);
 			TweenFactory.Tween("MoveReel7Down", ReelSpots[7].transform.localPosition.y, ReelSpots[7].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t13) {
-				Vector3 Scale = ReelSpots[7].transform.localPosition;
-				Scale.y = t13.CurrentValue;
-				ReelSpots[7].transform.localPosition = Scale;
+				Vector3 Position = ReelSpots[7].transform.localPosition;
+				Position.y = t13.CurrentValue;
+				ReelSpots[7].transform.localPosition = Position;
 			}, delegate(ITween<float> t13) {
 				TweenFactory.Tween("MoveReel7Down", ReelSpots[7].transform.localPosition.y, ReelSpots[7].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t14) {
-					Vector3 Scale = ReelSpots[7].transform.localPosition;
-					Scale.y = t14.CurrentValue;
-					ReelSpots[7].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[7].transform.localPosition;
+					Position.y = t14.CurrentValue;
+					ReelSpots[7].transform.localPosition = Position;
 				}, delegate(ITween<float> t14) { } );
 			} );
 			
 			TweenFactory.Tween("MoveReel8Down", ReelSpots[8].transform.localPosition.y, ReelSpots[8].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t15) {
-				Vector3 Scale = ReelSpots[8].transform.localPosition;
-				Scale.y = t15.CurrentValue;
-				ReelSpots[8].transform.localPosition = Scale;
+				Vector3 Position = ReelSpots[8].transform.localPosition;
+				Position.y = t15.CurrentValue;
+				ReelSpots[8].transform.localPosition = Position;
 			}, delegate(ITween<float> t15) {
 				TweenFactory.Tween("MoveReel8Down", ReelSpots[8].transform.localPosition.y, ReelSpots[8].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t16) {
-					Vector3 Scale = ReelSpots[8].transform.localPosition;
-					Scale.y = t16.CurrentValue;
-					ReelSpots[8].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[8].transform.localPosition;
+					Position.y = t16.CurrentValue;
+					ReelSpots[8].transform.localPosition = Position;
 				}, delegate(ITween<float> t16) { } );
 			} );
 			
 			TweenFactory.Tween("MoveReel9Down", ReelSpots[9].transform.localPosition.y, ReelSpots[9].transform.localPosition.y - 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t17) {
-				Vector3 Scale = ReelSpots[9].transform.localPosition;
-				Scale.y = t17.CurrentValue;
-				ReelSpots[9].transform.localPosition = Scale;
+				Vector3 Position = ReelSpots[9].transform.localPosition;
+				Position.y = t17.CurrentValue;
+				ReelSpots[9].transform.localPosition = Position;
 			}, delegate(ITween<float> t17) {
 				TweenFactory.Tween("MoveReel9Down", ReelSpots[9].transform.localPosition.y, ReelSpots[9].transform.localPosition.y + 25.0f, BounceTime, TweenScaleFunctions.Linear, delegate(ITween<float> t18) {
-					Vector3 Scale = ReelSpots[9].transform.localPosition;
-					Scale.y = t18.CurrentValue;
-					ReelSpots[9].transform.localPosition = Scale;
+					Vector3 Position = ReelSpots[9].transform.localPosition;
+					Position.y = t18.CurrentValue;
+					ReelSpots[9].transform.localPosition = Position;
 				}, delegate(ITween<float> t18) { } );
 			} );
 			
