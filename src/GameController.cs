@@ -877,15 +877,15 @@ public class GameController : MonoBehaviour {
 				}, delegate(ITween<float> t12) { } );
 			} );
 			
-			bool LookingForStop = false;
+			bool FoundStop = false;
 			// Redraws the third reel's stop until a coin flip succeeds. Each loop reruns
 			// GetReelStop, so only the last value is used.
-			while (!LookingForStop)
+			while (!FoundStop)
 			{
 				ReelStop3 = GetReelStop(3);
 				if (Random.Range(0, 100) > 50)
 				{
-					LookingForStop = true;
+					FoundStop = true;
 				}
 			}
 		}
