@@ -252,7 +252,7 @@ public class GameController : MonoBehaviour {
 			GlobalVars.Save();
 			SetNotifications();
 			
-			GameObject MB = (GameObject) Instantiate(MBPrefab, Vector3.zero, Quaternion.identity, Holder.transform);
+			GameObject MB = Instantiate(MBPrefab, Vector3.zero, Quaternion.identity, Holder.transform);
 			MB.transform.localPosition = Vector3.zero;
 			MB.GetComponent<MessageBox>().Open("Daily Bonus", "You have been awarded 20,000. Collect more every day!", DONE_MessageBox, "Collect", "");
 
@@ -359,7 +359,7 @@ public class GameController : MonoBehaviour {
 
 		// Each tick writes the tweened value straight into GlobalVars.Tickets, so a new Dec or Inc
 		// tween starts from the current midway value. Saving happens only when the tween finishes.
-		TweenFactory.Tween("DecTickets", (float)GlobalVars.Tickets, (float)(GlobalVars.Tickets - Amount), 1.0f, TweenScaleFunctions.Linear, delegate(ITween<float> t2) {
+		TweenFactory.Tween("DecTickets", GlobalVars.Tickets, GlobalVars.Tickets - Amount, 1.0f, TweenScaleFunctions.Linear, delegate(ITween<float> t2) {
 			GlobalVars.Tickets = (int)t2.CurrentValue;
 			TicketsText.text = string.Format(DisplayTickets, GlobalVars.Tickets);
 			TicketsText2.text = TicketsText.text;
@@ -371,7 +371,7 @@ public class GameController : MonoBehaviour {
 	
 	void IncTickets(int Amount)
 	{
-		TweenFactory.Tween("IncTickets", (float)GlobalVars.Tickets, (float)(GlobalVars.Tickets + Amount), 1.0f, TweenScaleFunctions.Linear, delegate(ITween<float> t2) {
+		TweenFactory.Tween("IncTickets", GlobalVars.Tickets, GlobalVars.Tickets + Amount, 1.0f, TweenScaleFunctions.Linear, delegate(ITween<float> t2) {
             GlobalVars.Tickets = (int)t2.CurrentValue;
             TicketsText.text = string.Format(DisplayTickets, GlobalVars.Tickets);
             TicketsText2.text = TicketsText.text;
@@ -659,7 +659,7 @@ public class GameController : MonoBehaviour {
 		
 		// The symbol id doubles as an index into ReelSymbols, so that array needs at least 22
 		// entries to cover REEL_BONUSFrame (21).
-		ReelSpots[Spot] = (GameObject) Instantiate(ReelSymbols[Before]);
+		ReelSpots[Spot] = Instantiate(ReelSymbols[Before]);
 
 		// The wild sprite is swapped per spin according to WildPerson: 1 gives the male sprite,
 		// and any other value gives the female one.
@@ -686,7 +686,7 @@ public class GameController : MonoBehaviour {
 			Destroy(ReelSpots[Spot]);
 		}
 		
-		ReelSpots[Spot] = (GameObject) Instantiate(ReelSymbols[Centre]);
+		ReelSpots[Spot] = Instantiate(ReelSymbols[Centre]);
 		if (Centre == REEL_WILD)
 		{
 			if (WildPerson == 1)
@@ -708,7 +708,7 @@ public class GameController : MonoBehaviour {
 			Destroy(ReelSpots[Spot]);
 		}
 		
-		ReelSpots[Spot] = (GameObject) Instantiate(ReelSymbols[After]);
+		ReelSpots[Spot] = Instantiate(ReelSymbols[After]);
 		if (After == REEL_WILD)
 		{
 			if (WildPerson == 1)
@@ -1048,7 +1048,7 @@ public class GameController : MonoBehaviour {
 
 			NeedsAd = false;
 			
-			GameObject MB = (GameObject) Instantiate(MBPrefab, Vector3.zero, Quaternion.identity, Holder.transform);
+			GameObject MB = Instantiate(MBPrefab, Vector3.zero, Quaternion.identity, Holder.transform);
 			MB.transform.localPosition = Vector3.zero;
 			MB.GetComponent<MessageBox>().Open ("Get a Reward", "Watch a short ad and get and up to 25,000!", DONE_MessageBox_Bonus, "Collect", "Skip");
 			

@@ -133,7 +133,7 @@ public class MiniGame : MonoBehaviour
 		}
 		// The lasso sits 20 units above the current steer, matching the offset the movement tweens
 		// aim for.
-		Lasso = Instantiate(LassoPrefab) as GameObject;
+		Lasso = Instantiate(LassoPrefab);
 		Lasso.transform.parent = this.transform;
 		LassoPosition = new Vector3(Steers[CurrentSteer].transform.localPosition.x,
 		                            Steers[CurrentSteer].transform.localPosition.y + 20.0f, 0.0f);
@@ -450,7 +450,7 @@ public class MiniGame : MonoBehaviour
 		{
 			SteerCaught[CurrentSteer] = true;
 			GameObject Puff;
-			Puff = Instantiate(SmokePrefab) as GameObject;
+			Puff = Instantiate(SmokePrefab);
 			Puff.transform.parent = transform;
 			Vector3 Rock = new Vector3(Steers[CurrentSteer].transform.localPosition.x,
 			                           Steers[CurrentSteer].transform.localPosition.y,

@@ -127,7 +127,7 @@ public class TitleScreen : MonoBehaviour {
 		{
 			GlobalVars.NextDailyBonusTimeStamp = DateTime.Now + new TimeSpan(20, 0, 0);
 			GlobalVars.Save();
-			GameObject Message = (GameObject)Instantiate(MBPrefab, Vector3.zero, Quaternion.identity, Holder.transform);
+			GameObject Message = Instantiate(MBPrefab, Vector3.zero, Quaternion.identity, Holder.transform);
 			Message.transform.localPosition = Vector3.zero;
 			MessageBox MB = Message.GetComponent<MessageBox>();
 			MB.Open("Daily Bonus", "You have been awarded 20,000. Collect more every day!", DONE_MessageBox, "Collect", string.Empty);
@@ -310,7 +310,7 @@ public class TitleScreen : MonoBehaviour {
         }
         else
         {
-            GameObject Message = (GameObject)Instantiate(MBPrefab, Vector3.zero, Quaternion.identity, Holder.transform);
+            GameObject Message = Instantiate(MBPrefab, Vector3.zero, Quaternion.identity, Holder.transform);
             Message.transform.localPosition = Vector3.zero;
             MessageBox MB = Message.GetComponent<MessageBox>();
             MB.Open("First Play", "Watch a short ad and get and extra 25,000 to start with!", DONE_MessageBox_FirstTime, "Collect", "Skip");
