@@ -383,7 +383,7 @@ public class MiniGame : MonoBehaviour
 		                         delegate(DigitalRuby.Tween.ITween<float> t1)
 		                         {
 		                         });
-		Tween.TweenFactory.Tween("LassoSlowFastY",
+		Tween.TweenFactory.Tween("LassoMoveSlowY",
 		                         Lasso.transform.localPosition.y,
 		                         Steers[CurrentSteer].transform.localPosition.y + 20.0f,
 		                         Time,
@@ -452,10 +452,10 @@ public class MiniGame : MonoBehaviour
 			GameObject Puff;
 			Puff = Instantiate(SmokePrefab);
 			Puff.transform.parent = transform;
-			Vector3 Rock = new Vector3(Steers[CurrentSteer].transform.localPosition.x,
-			                           Steers[CurrentSteer].transform.localPosition.y,
-			                           -1.3f);
-			Puff.transform.localPosition = Rock;
+			Vector3 PuffPosition = new Vector3(Steers[CurrentSteer].transform.localPosition.x,
+			                                   Steers[CurrentSteer].transform.localPosition.y,
+			                                   -1.3f);
+			Puff.transform.localPosition = PuffPosition;
 			Puff.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 			SoundPlayer.Stop();
 			SoundPlayer.PlayOneShot(MusicEnd, GlobalVars.MusicVolume);
