@@ -393,7 +393,6 @@ public class TitleScreen : MonoBehaviour {
     {
         //Indicates if there are any available video ads. 
         //The value of this param will be true if there is at least one available video ad.
-        bool isVideoAvailable = available;
     }
 
     void VideoStartEvent()
