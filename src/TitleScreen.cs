@@ -204,10 +204,10 @@ public class TitleScreen : MonoBehaviour {
 	{
 		TweenFactory.Tween("ZoomTitleIn", 50f, 1f, 1f, TweenScaleFunctions.QuadraticEaseOut, (t1) => {
 			// progress
-			Vector3 pos = Title.transform.localScale;
-			pos.x = t1.CurrentValue;
-			pos.y = t1.CurrentValue;
-			Title.transform.localScale = pos;
+			Vector3 scale = Title.transform.localScale;
+			scale.x = t1.CurrentValue;
+			scale.y = t1.CurrentValue;
+			Title.transform.localScale = scale;
 		}, (t1) => {
 			// complete
 		});
@@ -241,10 +241,10 @@ public class TitleScreen : MonoBehaviour {
 	{
 		TweenFactory.Tween("ZoomTitleOut", 1f, 0f, 1f, TweenScaleFunctions.QuadraticEaseOut, (t1) => {
 			// progress
-			Vector3 pos = Title.transform.localScale;
-			pos.x = t1.CurrentValue;
-			pos.y = t1.CurrentValue;
-			Title.transform.localScale = pos;
+			Vector3 scale = Title.transform.localScale;
+			scale.x = t1.CurrentValue;
+			scale.y = t1.CurrentValue;
+			Title.transform.localScale = scale;
 		}, (t1) => {
 			// complete	
 		});
